@@ -138,9 +138,13 @@ namespace RxDemo
         /// <param name="e"></param>
         private void StopDemo(object sender, EventArgs e)
         {
-            // This raises SelectedIndexChanged with -1, which ListBoxChanged ignores, so no demo
+            // Under Mono the first -1 moves the bound list's position, and so the selection, to the
+            // first row, and the second clears it. ListBoxChanged is detached meanwhile, so no demo
             // restarts.
+            this.listBox1.SelectedIndexChanged -= this.ListBoxChanged;
             this.listBox1.SelectedIndex = -1;
+            this.listBox1.SelectedIndex = -1;
+            this.listBox1.SelectedIndexChanged += this.ListBoxChanged;
             this.Cleanup();
         }
 
