@@ -140,7 +140,8 @@ namespace RxDemo.Tests
             Assert.True(this.WaitFor(() => Regex.Matches(this.outputTextBox.Text, Regex.Escape(Removed)).Count == 2, 30),
                 this.outputTextBox.Text);
             var text = this.outputTextBox.Text;
-            this.WaitFor(() => false, 2.5);
+            // Past the third tick at 18 s, which finds nothing left to remove.
+            this.WaitFor(() => false, 7);
             Assert.Equal(text, this.outputTextBox.Text);
 
             var parts = text.Split(new[] { Removed }, StringSplitOptions.None);
