@@ -65,6 +65,20 @@ namespace RxDemo.Tests
 
         bool WaitFor(string text, double seconds) => this.WaitFor(() => this.outputTextBox.Text.Contains(text), seconds);
 
+        /// <summary>
+        /// Waits for the unsubscribe timer's removals, checks that the output then stays still, and
+        /// returns it split at each removal.
+        /// </summary>
+        string[] SplitAtRemovals(int count, double quietSeconds)
+        {
+            Assert.True(this.WaitFor(() => Regex.Matches(this.outputTextBox.Text, Regex.Escape(Removed)).Count == count, 40),
+                this.outputTextBox.Text);
+            var text = this.outputTextBox.Text;
+            this.WaitFor(() => false, quietSeconds);
+            Assert.Equal(text, this.outputTextBox.Text);
+            return text.Split(new[] { Removed }, StringSplitOptions.None);
+        }
+
         static string[] Values(string text, string pattern) =>
             Regex.Matches(text, pattern).Cast<Match>().Select(match => match.Groups[1].Value).ToArray();
 
@@ -114,13 +128,7 @@ namespace RxDemo.Tests
             this.listBox1.SelectedIndex = 2;
             Assert.Equal("Observable Pattern", this.richTextBox1.Lines[0]);
 
-            Assert.True(this.WaitFor(() => Regex.Matches(this.outputTextBox.Text, Regex.Escape(Removed)).Count == 3, 40),
-                this.outputTextBox.Text);
-            var text = this.outputTextBox.Text;
-            this.WaitFor(() => false, 2.5);
-            Assert.Equal(text, this.outputTextBox.Text);
-
-            var parts = text.Split(new[] { Removed }, StringSplitOptions.None);
+            var parts = this.SplitAtRemovals(3, 2.5);
             Assert.Contains("First Observer", parts[0]);
             Assert.Contains("Anonymous", parts[0]);
             Assert.Contains("Second Observer", parts[0]);
@@ -128,7 +136,7 @@ namespace RxDemo.Tests
             Assert.Contains("Anonymous", parts[1]);
             Assert.DoesNotContain("Anonymous", parts[2]);
             Assert.Contains("Second Observer", parts[2]);
-            Assert.All(Values(text, @"[Oo]bserved\.? (\d+)"), value => Assert.InRange(int.Parse(value), 1, 99));
+            Assert.All(Values(this.outputTextBox.Text, @"[Oo]bserved\.? (\d+)"), value => Assert.InRange(int.Parse(value), 1, 99));
         }
 
         [Fact]
@@ -137,17 +145,11 @@ namespace RxDemo.Tests
             this.listBox1.SelectedIndex = 3;
             Assert.Equal("Observable Pattern using Subject", this.richTextBox1.Lines[0]);
 
-            Assert.True(this.WaitFor(() => Regex.Matches(this.outputTextBox.Text, Regex.Escape(Removed)).Count == 2, 30),
-                this.outputTextBox.Text);
-            var text = this.outputTextBox.Text;
-            // Past the third tick at 18 s, which finds nothing left to remove.
-            this.WaitFor(() => false, 7);
-            Assert.Equal(text, this.outputTextBox.Text);
-
-            var parts = text.Split(new[] { Removed }, StringSplitOptions.None);
+            // Quiet past the third tick at 18 s, which finds nothing left to remove.
+            var parts = this.SplitAtRemovals(2, 7);
             var firstValues = Values(parts[0], @"First Subscriber observed\. (\d+)");
-            Assert.True(firstValues.Length >= 3, text);
-            Assert.Equal(firstValues, Values(text, @"Second Subscriber observed\. (\d+)").Take(firstValues.Length));
+            Assert.True(firstValues.Length >= 3, parts[0]);
+            Assert.Equal(firstValues, Values(this.outputTextBox.Text, @"Second Subscriber observed\. (\d+)").Take(firstValues.Length));
             Assert.DoesNotContain("First Subscriber", parts[1]);
             Assert.Contains("Second Subscriber", parts[1]);
         }
