@@ -180,8 +180,9 @@ namespace RxDemo
             var timer = sender as Timer;
             var args = timer.Tag as UnSubscribeEventArgs;
             // The subject demo holds [first, second, source]. The first tick removes first. The
-            // next tick finds 2 left, disposes second and source together, and stops. Otherwise
-            // entries go one per tick until none remain.
+            // next tick finds 2 left, disposes second and source together, and stops. The
+            // observable pattern demo's [first, anonymous, connection, second] ends the same way.
+            // Otherwise entries go one per tick until none remain.
             int lastDisposable = args.IsUsingSubject ? 2 : 0;
 
             if (this.disposables.Count != lastDisposable)
@@ -272,7 +273,7 @@ namespace RxDemo
             this.disposables.Clear();
             // Connecting after the first subscription lets it receive from 0. The observer joining
             // at 3 s sees the same current counts, not a restart.
-            hot.Connect();
+            this.disposables.Add(hot.Connect());
             this.disposables.Add(firstSubscription);
             this.addSubscriberTimer.Start();
         }
@@ -302,13 +303,15 @@ namespace RxDemo
                 .Subscribe(x => this.OutputTextBox.AppendText(string.Format("\r\nAnonymous observed. {0}", x.ToString())));
 
             // Connecting after both initial subscriptions lets both see the first number.
-            published.Connect();
+            var connection = published.Connect();
             this.disposables.Clear();
             this.disposables.Add(firstSubscription);
             this.disposables.Add(anonymousSubscription);
+            this.disposables.Add(connection);
             // With the second observer joining at 3 s, one subscription is removed every 6 s,
-            // oldest first, until none remain.
-            this.SetUnSubscribeTimer(6000, false);
+            // oldest first. As in the subject demo, the last tick disposes the connection with the
+            // second observer.
+            this.SetUnSubscribeTimer(6000, true);
             this.addSubscriberTimer.Start();
         }
 
@@ -396,7 +399,7 @@ namespace RxDemo
             this.disposables.Add(monitorB);
             this.disposables.Add(generatedSubscription);
             // Connected last so all three subscribers see the first value.
-            published.Connect();
+            this.disposables.Add(published.Connect());
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reactive.Concurrency;
 using System.Reactive.PlatformServices;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -23,12 +24,19 @@ namespace RxDemo.Tests
         readonly RichTextBox richTextBox1;
         readonly TextBox outputTextBox;
         readonly Button stopBton;
+        /// <summary>
+        /// Periodic timers running before the test, Rx's clock monitor among them.
+        /// </summary>
+        readonly int running = HeldTimers.Running;
 
         static Form1Tests()
         {
 #pragma warning disable CS0618 // Rx's own way to change its timers, set before any Rx timer starts.
             PlatformEnlightenmentProvider.Current = new HeldTimers(PlatformEnlightenmentProvider.Current);
 #pragma warning restore CS0618
+            // The first default scheduler starts Rx's clock monitor, a periodic timer that stays.
+            // Starting it here keeps it out of every test's own count.
+            _ = DefaultScheduler.Instance;
         }
 
         public Form1Tests()
@@ -128,7 +136,8 @@ namespace RxDemo.Tests
             this.listBox1.SelectedIndex = 2;
             Assert.Equal("Observable Pattern", this.richTextBox1.Lines[0]);
 
-            var parts = this.SplitAtRemovals(3, 2.5);
+            // Quiet past 24 s: the second observer leaves with the connection at 18 s, not on a fourth tick.
+            var parts = this.SplitAtRemovals(3, 7);
             Assert.Contains("First Observer", parts[0]);
             Assert.Contains("Anonymous", parts[0]);
             Assert.Contains("Second Observer", parts[0]);
@@ -137,6 +146,8 @@ namespace RxDemo.Tests
             Assert.DoesNotContain("Anonymous", parts[2]);
             Assert.Contains("Second Observer", parts[2]);
             Assert.All(Values(this.outputTextBox.Text, @"[Oo]bserved\.? (\d+)"), value => Assert.InRange(int.Parse(value), 1, 99));
+            // The published interval ends with the last observer.
+            Assert.Equal(this.running, HeldTimers.Running);
         }
 
         [Fact]
@@ -190,6 +201,7 @@ namespace RxDemo.Tests
                 HeldTimers.Held = false;
             }
             Assert.False(this.stopBton.Enabled);
+            Assert.Equal(this.running, HeldTimers.Running);
 
             var text = this.outputTextBox.Text;
             var generated = Values(text, @"Generated (\d+)").Select(int.Parse).ToArray();
@@ -209,12 +221,14 @@ namespace RxDemo.Tests
             this.listBox1.SelectedIndex = 4;
             this.WaitFor(() => false, 2.5);
             Assert.DoesNotContain("Observed", this.outputTextBox.Text);
+            Assert.Equal(this.running, HeldTimers.Running);
 
             this.listBox1.SelectedIndex = 1;
             Assert.True(this.WaitFor("First Observer: Observed 0", 10), this.outputTextBox.Text);
             this.stopBton.PerformClick();
             Assert.Equal(-1, this.listBox1.SelectedIndex);
             Assert.False(this.stopBton.Enabled);
+            Assert.Equal(this.running, HeldTimers.Running);
             var text = this.outputTextBox.Text;
             this.WaitFor(() => false, 4);
             Assert.Equal(text, this.outputTextBox.Text);
