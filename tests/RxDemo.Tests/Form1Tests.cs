@@ -136,7 +136,8 @@ namespace RxDemo.Tests
             this.listBox1.SelectedIndex = 2;
             Assert.Equal("Observable Pattern", this.richTextBox1.Lines[0]);
 
-            // Quiet past 24 s: the second observer leaves with the connection at 18 s, not on a fourth tick.
+            // Quiet past 24 s: the second observer leaves with the connection at 18 s, not on a
+            // fourth tick.
             var parts = this.SplitAtRemovals(3, 7);
             Assert.Contains("First Observer", parts[0]);
             Assert.Contains("Anonymous", parts[0]);
